@@ -20,10 +20,10 @@ public class BlastDoor : MonoBehaviour
         Vector2 sizeVec = spriteRenderer.size;
         // An open door gets its extended height, closing it, before the flag flips.
         sizeVec.y = (open ? extendedLength : retractedLength);
-        RaycastHit2D raycastTest = Physics2D.Raycast(transform.position, Vector2.down, extendedLength, mask);
+        RaycastHit2D raycastTest = Physics2D.Raycast(transform.position, Vector2.down, sizeVec.y, mask);
         if(raycastTest.collider != null)
         {
-            // A hit overrides either height: a door at y 10 that hits ground at y 7 gets height 3.
+            // A hit within the new height stops it there: a door at y 10 extending 5 that hits ground at y 7 gets height 3.
             sizeVec.y = transform.position.y - raycastTest.point.y;
         }
         spriteRenderer.size = sizeVec;

@@ -1,8 +1,8 @@
 /*
  * Drives a flying boss that aims its laser at the player, moves by setting its velocity toward the
  * player while in range, and heals while touching BossHealer triggers. Idle polls every half
- * second until the player is within detectionRange, then stops aiming and sets the Animator's
- * Attacking flag. Fire picks a random attack, runs its laser pattern, then resumes aiming, clears
+ * second until the player is within detectionRange, then stops aiming, sets the Animator's
+ * Attacking flag and starts Fire. Fire picks a random attack, runs its laser pattern, then resumes aiming, clears
  * Attacking and starts Idle with a random wait. Damage updates the health bar and, at zero, spawns
  * the destroyPrefab objects and removes the boss.
  */
@@ -219,8 +219,8 @@ public class BossOld : MonoBehaviour
         anim.SetBool("Attacking", false);
     }
     /// <summary>
-    /// Restarts itself every 0.5 seconds until the player is in range, then only clears look and
-    /// sets Attacking.
+    /// Restarts itself every 0.5 seconds until the player is in range, then clears look, sets
+    /// Attacking and starts Fire.
     /// </summary>
     IEnumerator Idle(float time)
     {
@@ -229,6 +229,7 @@ public class BossOld : MonoBehaviour
         {
             look = false;
             anim.SetBool("Attacking", true);
+            StartCoroutine(Fire());
         }
         else
         {

@@ -41,9 +41,9 @@ public class DialogGenerator : MonoBehaviour
     public IEnumerator Dialog()
     {
         DialogBranch currentDialog = dialog;
-        while (currentDialog.branches.Count > 0)
+        while (true)
         {
-            for(int i = dialogNum; i < dialog.dialog.Count; i++)
+            for(int i = dialogNum; i < currentDialog.dialog.Count; i++)
             {
                 dialogNum = i;
                 speechBubble = Instantiate(speechBubblePrefab, transform.position + offset, transform.rotation, transform);
@@ -51,6 +51,11 @@ public class DialogGenerator : MonoBehaviour
                 text.text = currentDialog.dialog[i];
                 yield return new WaitForSeconds(0.2f * currentDialog.dialog[i].Length);
                 Destroy(speechBubble);
+            }
+            dialogNum = 0;
+            if (currentDialog.branches.Count == 0)
+            {
+                break;
             }
 
             bool pressed = false;

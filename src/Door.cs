@@ -45,6 +45,7 @@ public class Door : MonoBehaviour
         { 
             if(locked == false || (GameManager.control.keys > 0 && special == false) || (GameManager.control.specialKeys > 0 && special == true))
             {
+                open = true;
                 if(locked == true) {
                     if(special == true) 
                     { 
@@ -67,7 +68,6 @@ public class Door : MonoBehaviour
                 dark.SetActive(false);
                 GetComponent<SpriteRenderer>().sortingLayerName = "Background";
                 GetComponent<SpriteRenderer>().sprite = sprites[2]; 
-                open = true;
             }
             else if(locked == true)
             {

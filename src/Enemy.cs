@@ -110,10 +110,10 @@ public class Enemy : MonoBehaviour
                 }
                 else if(attackDelay < Time.time)
                 {
-                    EnemyAttack attack = attacks[UnityEngine.Random.Range(0, attacks.Count-1)];
+                    EnemyAttack attack = attacks[UnityEngine.Random.Range(0, attacks.Count)];
                     while(attack.type != AttackType.Melee)
                     {
-                        attack = attacks[UnityEngine.Random.Range(0, attacks.Count-1)];
+                        attack = attacks[UnityEngine.Random.Range(0, attacks.Count)];
                     }
 
                     StartCoroutine(Attack(attack));

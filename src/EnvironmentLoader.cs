@@ -56,6 +56,7 @@ public class EnvironmentLoader : MonoBehaviour
             check = false;
             GameObject boss = Instantiate(GameManager.control.bossPrefabs[data.id]);
             boss.GetComponent<Boss>().health = data.health;
+            boss.transform.localScale = new Vector3(data.dirX, 1, 1);
             boss.transform.position = new Vector3(data.posX, data.posY, data.posZ);
             boss.transform.rotation = new Quaternion(data.rotX, data.rotY, data.rotZ, data.rotW);
             boss.transform.SetParent(transform);

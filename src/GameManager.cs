@@ -60,6 +60,7 @@ public class GameManager : MonoBehaviour
         keys = 0;
         specialKeys = 0;
         ammo = 0;
+        ammoInClip = 0;
         healAmmo = 0;
         hasCandle = false;
         hasGun = false;

@@ -1,0 +1,54 @@
+// The host's part: loads the menu, then plays standard input one line a frame (see README.md).
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        string dir = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "save");
+        Directory.CreateDirectory(dir);
+        Start(dir);
+        string line;
+        while (!Host.Quit && (line = Console.ReadLine()) != null)
+        {
+            Play(line);
+        }
+        Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
+        GameGuiManager gui = GameManager.control == null ? null : GameManager.control.guiManager;
+        if (gui != null)
+        {
+            Console.WriteLine($"Health: {gui.health.fillAmount:0.00}  Keys: {gui.keysText.text}  Special keys: {gui.specialKeysText.text}  Ammo: {gui.ammoInClipText.text} / {gui.ammoText.text}");
+        }
+    }
+
+    public static void Start(string dir)
+    {
+        Host.Reset(dir);
+        Scenes.Register();
+        SceneManager.LoadScene("MainMenu");
+        Host.Frame();
+    }
+
+    // Held buttons and keys, Axis=v, mouse=x,y and click=Object/Method[/arg] (_ for a space); xN runs N frames.
+    public static void Play(string line)
+    {
+        var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
+        int frames = 1;
+        if (words.Count > 0 && words[^1].StartsWith("x") && int.TryParse(words[^1].Substring(1), out frames))
+        {
+            words.RemoveAt(words.Count - 1);
+        }
+        foreach (string click in words.Where(w => w.StartsWith("click=")).ToList())
+        {
+            string[] parts = click.Substring(6).Split('/');
+            GameObject.Find(parts[0]).SendMessage(parts[1], parts.Length > 2 ? parts[2].Replace('_', ' ') : null);
+            words.Remove(click);
+        }
+        Host.Input(string.Join(" ", words));
+        Host.Frame(frames);
+    }
+}
