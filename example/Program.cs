@@ -30,7 +30,7 @@ public static class Program
         Host.Reset(dir);
         Scenes.Register();
         SceneManager.LoadScene("MainMenu");
-        Host.Frame();
+        Host.Frame(2);
     }
 
     // Held buttons and keys, Axis=v, mouse=x,y and click=Object/Method[/arg] (_ for a space); xN runs N frames.

@@ -12,7 +12,7 @@ using UnityStandardAssets._2D;
 public static class Scenes
 {
     public const int Ground = 0, PlayerLayer = 8, EnemyLayer = 9, TriggerLayer = 10;
-    public const int Solid = 1 << Ground | 1 << PlayerLayer | 1 << EnemyLayer;
+    public const int Sight = 1 << Ground | 1 << PlayerLayer, Solid = Sight | 1 << EnemyLayer;
 
     public static void Register()
     {
@@ -64,6 +64,7 @@ public static class Scenes
         var go = Make(name, x, 0, null, EnemyLayer, tag);
         var fighter = Box<T>(go, 1, 2);
         go.GetComponent<Rigidbody2D>().gravityScale = 0;
+        go.GetComponent<Rigidbody2D>().mass = 1000;
         go.GetComponent<HealthBar>().healthPrefab = Prefab("Health");
         Box<SpriteRenderer>(Make("Head", x, 2, go.transform, EnemyLayer, "Head"), 1, 0.5f);
         Make("Shot", x, 1.5f, go.transform);
@@ -74,7 +75,8 @@ public static class Scenes
     {
         var enemy = Fighter<Enemy>("Enemy", x, "Enemy");
         enemy.detectionRange = 10;
-        enemy.layerMask = enemy.coverMask = Solid;
+        enemy.layerMask = enemy.coverMask = Sight;
+        enemy.hurtSound = enemy.deathSound = Clips(1)[0];
         enemy.damage = 10;
         enemy.shot = enemy.transform.GetChild(1);
         enemy.attacks = new List<EnemyAttack>
@@ -90,8 +92,8 @@ public static class Scenes
     {
         var go = Make("Bullet", 0, 0, null, EnemyLayer, "EnemyBullet");
         go.AddComponent<Rigidbody2D>().gravityScale = 0;
-        var bullet = Box<EnemyBullet>(go, 0.2f, 0.2f, true);
-        bullet.layerMask = 1 << Ground | 1 << PlayerLayer;
+        var bullet = Box<EnemyBullet>(go, 0.5f, 0.5f, true);
+        bullet.layerMask = Sight;
         bullet.speed = 10;
         go.AddComponent<Animator>();
         return Host.Prefab(go);
@@ -101,7 +103,8 @@ public static class Scenes
     {
         var boss = Fighter<Boss>("Boss", x, "Boss");
         boss.detectionRange = 10;
-        boss.layerMask = boss.coverMask = Solid;
+        boss.layerMask = boss.coverMask = Sight;
+        boss.hurtSound = boss.deathSound = Clips(1)[0];
         boss.damage = 10;
         boss.shot = boss.laser = boss.transform.GetChild(1);
         boss.attacks = new List<Attack>
@@ -190,8 +193,8 @@ public static class Scenes
         var go = Make("Player", 0, 0, null, PlayerLayer, "Player");
         var player = go.AddComponent<Player2D>();
         player.playerCollider = go.AddComponent<CapsuleCollider2D>();
-        player.playerCollider.size = new Vector2(1, 2);
-        player.playerCollider.offset = new Vector2(0, 1);
+        player.playerCollider.size = new Vector2(1, 2.5f);
+        player.playerCollider.offset = new Vector2(0, 1.25f);
         go.AddComponent<CharacterController2D>();
         go.GetComponent<Rigidbody2D>().gravityScale = 0;
         player.audioSources = new List<AudioSource> { go.AddComponent<AudioSource>(), go.AddComponent<AudioSource>(), go.AddComponent<AudioSource>() };
@@ -275,11 +278,11 @@ public static class Scenes
         npc.talkOnStart = false;
         npc.dialog = new DialogBranch
         {
-            dialog = new List<string> { "Hello there." },
+            dialog = new List<string> { "Hello there.", "Are you lost?" },
             branches = new List<DialogBranch>
             {
                 new DialogBranch { answer = "Yes", dialog = new List<string> { "Good." }, branches = new List<DialogBranch>() },
-                new DialogBranch { answer = "No", dialog = new List<string> { "Too bad.", "Bye." }, branches = new List<DialogBranch>() }
+                new DialogBranch { answer = "No", dialog = new List<string> { "Too bad.", "Bye.", "Really." }, branches = new List<DialogBranch>() }
             }
         };
 
@@ -299,7 +302,7 @@ public static class Scenes
         bossOld.laserBeamPrefab = Prefab("Laser Beam", true);
         bossOld.speed = 1;
         bossOld.detectionRange = 10;
-        bossOld.layerMask = 1 << Ground | 1 << PlayerLayer;
+        bossOld.layerMask = Sight;
         bossOld.health = 200;
         bossOld.destroyPrefab = new List<GameObject> { Host.Prefab(dead) };
         bossOld.attacks = new List<AttackOld>

@@ -385,6 +385,7 @@ public class Player2D : MonoBehaviour
         GameObject text = Instantiate(textPrefab, transform.position + new Vector3(0, 3), transform.rotation);
         text.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = item.name;
         pickups.Remove(item);
+        GameManager.control.items.Remove(item);
         Destroy(item.gameObject);
         GameManager.control.Save();
     }

@@ -53,7 +53,7 @@ public class DoorTests : GameTest
     public void WalkingIntoAnUnlockedDoorOpensIt()
     {
         NewGame();
-        Play("Horizontal=-1 mouse=0,540 x20");
+        Play("Horizontal=-1 mouse=0,540 x30");
         Assert.True(Find<Door>("Door").open);
         Assert.False(Find<Door>("Locked Door").open);
     }
