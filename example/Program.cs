@@ -12,17 +12,25 @@ public static class Program
         string dir = args.Length > 0 ? args[0] : Path.Combine(AppContext.BaseDirectory, "save");
         Directory.CreateDirectory(dir);
         Start(dir);
-        string line;
+        string line, shown = Status();
+        Console.WriteLine(shown);
         while (!Host.Quit && (line = Console.ReadLine()) != null)
         {
             Play(line);
+            if (Status() != shown)
+            {
+                Console.WriteLine(shown = Status());
+            }
         }
-        Console.WriteLine("Scene: " + SceneManager.GetActiveScene().name);
+        Console.WriteLine("End: " + Status());
+    }
+
+    // The scene and what the GUI shows.
+    static string Status()
+    {
         GameGuiManager gui = GameManager.control == null ? null : GameManager.control.guiManager;
-        if (gui != null)
-        {
-            Console.WriteLine($"Health: {gui.health.fillAmount:0.00}  Keys: {gui.keysText.text}  Special keys: {gui.specialKeysText.text}  Ammo: {gui.ammoInClipText.text} / {gui.ammoText.text}");
-        }
+        string scene = "[" + SceneManager.GetActiveScene().name + "]";
+        return gui == null ? scene : $"{scene} health {gui.health.fillAmount:0.00}, keys {gui.keysText.text}, special keys {gui.specialKeysText.text}, ammo '{gui.ammoInClipText.text}' / '{gui.ammoText.text}'";
     }
 
     public static void Start(string dir)
@@ -33,7 +41,8 @@ public static class Program
         Host.Frame(2);
     }
 
-    // Held buttons and keys, Axis=v, mouse=x,y and click=Object/Method[/arg] (_ for a space); xN runs N frames.
+    // Held buttons and keys, Axis=v, mouse=x,y and click=Object/Method[/arg] (_ for a space, a number
+    // as an int); xN runs N frames.
     public static void Play(string line)
     {
         var words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries).ToList();
@@ -44,8 +53,9 @@ public static class Program
         }
         foreach (string click in words.Where(w => w.StartsWith("click=")).ToList())
         {
-            string[] parts = click.Substring(6).Split('/');
-            GameObject.Find(parts[0]).SendMessage(parts[1], parts.Length > 2 ? parts[2].Replace('_', ' ') : null);
+            string[] parts = click.Substring(6).Replace('_', ' ').Split('/');
+            object arg = parts.Length < 3 ? null : int.TryParse(parts[2], out int n) ? n : parts[2];
+            GameObject.Find(parts[0]).SendMessage(parts[1], arg);
             words.Remove(click);
         }
         Host.Input(string.Join(" ", words));

@@ -168,6 +168,8 @@ public static class Scenes
         Box<SpriteRenderer>(Make("Ground", 50, -1.1f), 400, 1);
         Box<FootstepSoundOverride>(Make("Gravel", 12, -1), 4, 1).id = 1;
 
+        Make("Rock", -50, -1).AddComponent<PolygonMesh2D>();
+
         var objects = Make("Objects", 0, 0).AddComponent<ObjectLoader>();
         Door DoorAt(string name, float x)
         {
@@ -293,7 +295,7 @@ public static class Scenes
         deadDialog.speechBubblePrefab = Bubble();
         deadDialog.talkOnStart = false;
         deadDialog.dialog.dialog.Add("You win.");
-        var old = Make("Old Boss", -70, 0, null, EnemyLayer, "Boss");
+        var old = Make("Old Boss", -70, 0, null, EnemyLayer);
         var bossOld = Box<BossOld>(old, 2, 2);
         old.AddComponent<Rigidbody2D>().gravityScale = 0;
         old.AddComponent<Animator>();

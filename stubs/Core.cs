@@ -8,7 +8,6 @@ namespace UnityEngine
 {
     public enum HideFlags
     {
-        None = 0,
         DontSave = 52
     }
 
@@ -132,17 +131,8 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 
-        public string tag
-        {
-            get => gameObject.tag;
-            set => gameObject.tag = value;
-        }
-
-        public override string name
-        {
-            get => gameObject.name;
-            set => gameObject.name = value;
-        }
+        public string tag => gameObject.tag;
+        public override string name => gameObject.name;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
@@ -174,11 +164,7 @@ namespace UnityEngine
     {
     }
 
-    public class YieldInstruction
-    {
-    }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
@@ -186,7 +172,7 @@ namespace UnityEngine
         internal double time;
     }
 
-    public sealed class WaitForSeconds : YieldInstruction
+    public sealed class WaitForSeconds
     {
         internal float seconds;
 
@@ -204,11 +190,7 @@ namespace UnityEngine
         internal List<Transform> children = new List<Transform>();
         public Vector3 localScale = Vector3.one;
 
-        public Transform parent
-        {
-            get => parentTransform;
-            set => SetParent(value);
-        }
+        public Transform parent => parentTransform;
 
         Vector3 lossyScale => parent == null ? localScale : Vector3.Scale(parent.lossyScale, localScale);
 

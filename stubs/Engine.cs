@@ -62,7 +62,7 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public float orthographicSize = 5;
+        const float orthographicSize = 5;
         internal float targetScale = 1;
 
         public static Camera main
@@ -96,9 +96,7 @@ namespace UnityEngine
         public void SetBool(string name, bool value) => values[name] = value;
         public void SetInteger(string name, int value) => values[name] = value;
         public void SetTrigger(string name) => values[name] = true;
-        public float GetFloat(string name) => values.TryGetValue(name, out object v) ? (float)v : 0;
         public bool GetBool(string name) => values.TryGetValue(name, out object v) && (bool)v;
-        public int GetInteger(string name) => values.TryGetValue(name, out object v) ? (int)v : 0;
     }
 
     public class AudioClip : Object
@@ -173,7 +171,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        public List<Vector3> positions = new List<Vector3>();
+        [SerializeField] List<Vector3> positions = new List<Vector3>();
 
         public int positionCount
         {

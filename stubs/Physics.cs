@@ -45,12 +45,6 @@ namespace UnityEngine
         internal override Vector2 Size => size;
     }
 
-    public class CircleCollider2D : Collider2D
-    {
-        public float radius = 0.5f;
-        internal override Vector2 Size => new Vector2(radius * 2, radius * 2);
-    }
-
     public class CapsuleCollider2D : Collider2D
     {
         public Vector2 size = new Vector2(0.5f, 1);
