@@ -196,7 +196,7 @@ namespace UnityEngine
         }
 
         public static int Range(int min, int max) => max <= min ? min : random.Next(min, max);
-        public static float Range(float min, float max) => min + (float)random.NextDouble() * (max - min);
+        public static float Range(float min, float max) => min + (float)(random.Next() / (double)(int.MaxValue - 1)) * (max - min);
     }
 
     public struct LayerMask
