@@ -23,7 +23,8 @@ public class BlastDoor : MonoBehaviour
         RaycastHit2D raycastTest = Physics2D.Raycast(transform.position, Vector2.down, sizeVec.y, mask);
         if(raycastTest.collider != null)
         {
-            // A hit within the new height stops it there: a door at y 10 extending 5 that hits ground at y 7 gets height 3.
+            // A hit within the new height stops it there: a door at y 10 extending 5 that hits ground
+            // at y 7 gets height 3.
             sizeVec.y = transform.position.y - raycastTest.point.y;
         }
         spriteRenderer.size = sizeVec;

@@ -2,8 +2,8 @@
  * Drives a flying boss that aims its laser at the player, moves by setting its velocity toward the
  * player while in range, and heals while touching BossHealer triggers. Idle polls every half
  * second until the player is within detectionRange, then stops aiming, sets the Animator's
- * Attacking flag and starts Fire. Fire picks a random attack, runs its laser pattern, then resumes aiming, clears
- * Attacking and starts Idle with a random wait. Damage updates the health bar and, at zero, spawns
+ * Attacking flag and starts Fire. Fire picks a random attack, runs its laser pattern, then resumes
+ * aiming, clears Attacking and starts Idle with a random wait. Damage updates the health bar and, at zero, spawns
  * the destroyPrefab objects and removes the boss.
  */
 using System.Collections;
