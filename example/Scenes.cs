@@ -14,10 +14,15 @@ public static class Scenes
     public const int Ground = 0, PlayerLayer = 8, EnemyLayer = 9, TriggerLayer = 10;
     public const int Sight = 1 << Ground | 1 << PlayerLayer, Solid = Sight | 1 << EnemyLayer;
 
+    static PostProcessingProfile profile;
+
     public static void Register()
     {
+        profile = Host.Asset<PostProcessingProfile>("Profile");
         Host.Scene("MainMenu", MainMenu);
         Host.Scene("LEVEL 1", Level);
+        Host.Order(typeof(Player2D), 1);
+        Host.Order(typeof(EnvironmentLoader), 2);
     }
 
     static GameObject Make(string name, float x, float y, Transform parent = null, int layer = Ground, string tag = "Untagged")
@@ -66,6 +71,7 @@ public static class Scenes
         go.GetComponent<Rigidbody2D>().gravityScale = 0;
         go.GetComponent<Rigidbody2D>().mass = 1000;
         go.GetComponent<HealthBar>().healthPrefab = Prefab("Health");
+        go.GetComponent<HealthBar>().healthDisplay = 0.5f;
         Box<SpriteRenderer>(Make("Head", x, 2, go.transform, EnemyLayer, "Head"), 1, 0.5f);
         Make("Shot", x, 1.5f, go.transform);
         return fighter;
@@ -155,7 +161,7 @@ public static class Scenes
         music.AddComponent<MusicManager>().tracks = Clips(2, 1);
 
         var graphics = Make("Graphics", 0, 0).AddComponent<GraphicsMenuManager>();
-        graphics.profile = Host.Asset<PostProcessingProfile>("Profile");
+        graphics.profile = profile;
         graphics.text = Enumerable.Range(0, 4).Select(i => Make("Label " + i, 0, 0, graphics.transform).AddComponent<Text>()).ToList();
     }
 
@@ -207,8 +213,9 @@ public static class Scenes
         player.laserPrefab = Prefab("Trajectory", true);
         player.shotLaserPrefab = Prefab("Shot Laser", true);
         player.hitPrefab = Prefab("Hit");
-        player.textPrefab = Prefab("Text");
+        player.textPrefab = Make("Text", 0, 0);
         Make("Label", 0, 0, player.textPrefab.transform).AddComponent<TextMeshProUGUI>();
+        Host.Prefab(player.textPrefab);
         player.gunSound = Clips(1)[0];
         player.reloadSound = Clips(1)[0];
         player.noAmmoSound = Clips(1)[0];
@@ -262,13 +269,21 @@ public static class Scenes
         blastDoor.retractedLength = 1;
         blastDoor.extendedLength = 10;
         blastDoor.mask = 1 << Ground;
+        blastDoor.open = true;
         var lever = Box<Interactable>(Make("Lever", -24, 0, null, TriggerLayer), 1, 1, true);
         lever.sprites = Sprites(3);
         lever.onInteract.AddListener(blastDoor.Interact);
 
-        var barrel = Box<Destroyable>(Make("Barrel", -30, 0, null, EnemyLayer, "Destroyable"), 1, 1);
-        barrel.GetComponent<HealthBar>().healthPrefab = Prefab("Health");
-        barrel.health = 20;
+        Destroyable DestroyableAt(string name, float x)
+        {
+            var destroyable = Box<Destroyable>(Make(name, x, 0, null, EnemyLayer, "Destroyable"), 1, 1);
+            destroyable.GetComponent<HealthBar>().healthPrefab = Prefab("Health");
+            destroyable.GetComponent<HealthBar>().healthDisplay = 0.2f;
+            destroyable.health = 20;
+            return destroyable;
+        }
+        var barrel = DestroyableAt("Barrel", -30);
+        DestroyableAt("Box", -32);
         barrel.explosive = true;
         barrel.layerMask = Solid;
         barrel.instantiatePrefab = Prefab("Explosion");
@@ -290,7 +305,7 @@ public static class Scenes
 
         var dead = Make("Dead Boss", 0, 0, null, EnemyLayer, "DeadBoss");
         Box<DeadBoss>(dead, 2, 2);
-        dead.AddComponent<Rigidbody2D>();
+        dead.AddComponent<Rigidbody2D>().gravityScale = 0;
         var deadDialog = dead.AddComponent<DialogGenerator>();
         deadDialog.speechBubblePrefab = Bubble();
         deadDialog.talkOnStart = false;
@@ -300,6 +315,7 @@ public static class Scenes
         old.AddComponent<Rigidbody2D>().gravityScale = 0;
         old.AddComponent<Animator>();
         old.GetComponent<HealthBar>().healthPrefab = Prefab("Health");
+        old.GetComponent<HealthBar>().healthDisplay = 1;
         bossOld.laser = Make("Laser", -70, 1, old.transform);
         bossOld.laserBeamPrefab = Prefab("Laser Beam", true);
         bossOld.speed = 1;
@@ -316,6 +332,13 @@ public static class Scenes
         var healer = Box<BossHealer>(Make("Healer", -70, 0, null, TriggerLayer, "BossHealer"), 4, 4, true);
         healer.laser = Make("Beam", -70, 0, healer.transform).AddComponent<LineRenderer>();
         healer.laser1 = Make("Beam 1", -70, 0, healer.transform).AddComponent<LineRenderer>();
+
+        var wheel = Make("Wheel", 60, 0);
+        wheel.AddComponent<Rigidbody>();
+        var controller = wheel.AddComponent<ExampleWheelController>();
+        controller.acceleration = 2000;
+        controller.motionVectorRenderer = wheel.AddComponent<MeshRenderer>();
+        controller.motionVectorRenderer.material = new Material(Host.Asset<Shader>("Wheel"));
 
         Box<NextLevel>(Make("Exit", 140, 0, null, TriggerLayer), 1, 3, true).level = "MainMenu";
 

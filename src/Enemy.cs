@@ -105,7 +105,7 @@ public class Enemy : MonoBehaviour
                         }
                     }
 
-                    v.x = transform.localScale.x * -speed.x + Vector2.Distance(transform.position, GameManager.control.player.transform.position);
+                    v.x = transform.localScale.x * -(speed.x + Vector2.Distance(transform.position, GameManager.control.player.transform.position));
                     v.y = transform.localScale.y * -speed.y + Vector2.Distance(transform.position, GameManager.control.player.transform.position);
                 }
                 else if(attackDelay < Time.time)

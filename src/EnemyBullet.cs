@@ -20,7 +20,7 @@ public class EnemyBullet : MonoBehaviour
 
     private void FixedUpdate()
     {
-        RaycastHit2D rayCastHit2d = Physics2D.Raycast(transform.position, transform.rotation * Vector3.up, 0.5f, layerMask);
+        RaycastHit2D rayCastHit2d = Physics2D.Raycast(transform.position, transform.rotation * Vector3.right, 0.5f, layerMask);
         if (rayCastHit2d.collider != null)
         {
             if(rayCastHit2d.collider.tag == "Player")
@@ -42,7 +42,7 @@ public class EnemyBullet : MonoBehaviour
             }
         } 
 
-        Debug.DrawLine(transform.position, transform.position + transform.rotation * Vector3.up * 0.5f);
+        Debug.DrawLine(transform.position, transform.position + transform.rotation * Vector3.right * 0.5f);
     }
 
     public void Die()

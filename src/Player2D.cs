@@ -174,6 +174,8 @@ public class Player2D : MonoBehaviour
                         collider.enabled = true;
                     }
                     thrower = null;
+                    Destroy(laser);
+                    laser = null;
                 }
             }
             else
@@ -508,6 +510,7 @@ public class Player2D : MonoBehaviour
                 {
                     GameManager.control.bossesKilled++;
                     StartCoroutine(hit.collider.GetComponent<DeadBoss>().Die());
+                    break;
                 }
                 else if (hit.collider.GetComponent<EnemyBullet>())
                 {
@@ -521,7 +524,14 @@ public class Player2D : MonoBehaviour
                 }
                 else if (hit.collider.tag == "Head")
                 {
-                    hit.collider.transform.parent.GetComponent<Enemy>().Damage(3);
+                    if (hit.collider.transform.parent.GetComponent<Enemy>() != null)
+                    {
+                        hit.collider.transform.parent.GetComponent<Enemy>().Damage(3);
+                    }
+                    else
+                    {
+                        hit.collider.transform.parent.GetComponent<Boss>().Damage(3);
+                    }
                 }
             }
             else

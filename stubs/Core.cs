@@ -141,7 +141,20 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        public bool enabled = true;
+        [SerializeField] bool isEnabled = true;
+
+        public bool enabled
+        {
+            get => isEnabled;
+            set
+            {
+                isEnabled = value;
+                if (!value && this is Collider2D collider)
+                {
+                    Physics2D.Exit(collider);
+                }
+            }
+        }
     }
 
     public class MonoBehaviour : Behaviour

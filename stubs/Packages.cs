@@ -31,7 +31,13 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public float fillAmount = 1;
+        [SerializeField] float fill = 1;
+
+        public float fillAmount
+        {
+            get => fill;
+            set => fill = Mathf.Clamp01(value);
+        }
     }
 
     public class Text : MonoBehaviour

@@ -105,7 +105,6 @@ namespace UnityEngine
         public Vector2 normal;
         public float distance;
         public Transform transform => collider == null ? null : collider.transform;
-        public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
     }
 
     public class Collision2D
@@ -228,6 +227,19 @@ namespace UnityEngine
                 }
             }
             contacts = now;
+        }
+
+        // A disabled collider leaves its contacts at once, as Unity's callbacksOnDisable does.
+        internal static void Exit(Collider2D collider)
+        {
+            foreach (var (a, b) in contacts.Where(p => p.Item1 == collider || p.Item2 == collider).ToList())
+            {
+                contacts.Remove((a, b));
+                if (a.isTrigger || b.isTrigger)
+                {
+                    Tell(a, b, "OnTriggerExit2D");
+                }
+            }
         }
 
         static void Tell(Collider2D a, Collider2D b, string message)

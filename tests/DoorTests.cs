@@ -15,6 +15,7 @@ public class DoorTests : GameTest
         Assert.Same(door.sprites[1], door.GetComponent<SpriteRenderer>().sprite);
         Play("Use");
         Assert.True(door.open);
+        Assert.Null(Player.openableDoor);
         Assert.Equal(0, Game.keys);
         Assert.All(door.GetComponents<Collider2D>(), c => Assert.False(c.enabled));
         Assert.Same(door.sprites[2], door.GetComponent<SpriteRenderer>().sprite);

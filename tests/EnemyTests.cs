@@ -15,6 +15,7 @@ public class EnemyTests : GameTest
         Put("Enemy", 44);
         Play("x5");
         Assert.InRange(enemy.cooldown, 490, 500);
+        Assert.True(enemy.GetComponent<Rigidbody2D>().velocity.x > 0);
         Play("x240");
         Assert.Equal(1, enemy.transform.localScale.x);
         Assert.True(Game.health < 100);
@@ -33,13 +34,18 @@ public class EnemyTests : GameTest
     }
 
     [Fact]
-    public void AnEnemyBulletHurtsThePlayerItReachesAndVanishes()
+    public void AnEnemyBulletFliesToThePlayerHurtsItAndVanishes()
     {
         NewGame();
-        var bullet = Object.Instantiate(Find<Enemy>("Enemy").bulletPrefab, new Vector3(3, 1), Quaternion.Euler(0, 0, 180)).GetComponent<EnemyBullet>();
-        bullet.damage = 10;
-        bullet.rb.AddRelativeForce(new Vector2(10, 0), ForceMode2D.Impulse);
-        Play("x30");
+        var enemy = Find<Enemy>("Enemy");
+        enemy.attacks.RemoveAt(1);
+        enemy.cooldown = 600;
+        Put("Player", 42);
+        Put("Enemy", 50);
+        Play("x176");
+        var bullet = GameObject.Find("Bullet(Clone)");
+        Assert.NotNull(bullet);
+        Play("x60");
         Assert.Equal(90, Game.health);
         Assert.True(bullet == null);
     }

@@ -16,7 +16,9 @@ public class GameFlowTests : GameTest
         Assert.Equal("LEVEL 1", SceneManager.GetActiveScene().name);
         Assert.Equal((0, 100, 0), (Game.keys, Game.health, Game.ammoInClip));
         Assert.Equal(0, Player.transform.position.x);
-        Assert.Equal(0, JsonUtility.FromJson<ObjectList>(SaveText).player.keys);
+        var saved = JsonUtility.FromJson<ObjectList>(SaveText);
+        Assert.Equal(0, saved.player.keys);
+        Assert.Equal((9, 1, 1, 1), (saved.items.Count, saved.enemies.Count, saved.bosses.Count, saved.throwables.Count));
     }
 
     [Fact]
@@ -123,9 +125,13 @@ public class GameFlowTests : GameTest
     {
         var graphics = Find<GraphicsMenuManager>("Graphics");
         Assert.Equal("GRAIN: False", graphics.text[0].text);
+        Play("click=Graphics/ChangeValue/1");
         Play("click=Graphics/ChangeValue/chromatic_aberration");
         Assert.True(graphics.profile.chromaticAberration.enabled);
         Assert.Equal("CHROMATIC ABERRATION: True", graphics.text[2].text);
+        NewGame();
+        Play("click=Pause/MainMenu x2");
+        Assert.Equal("CHROMATIC ABERRATION: True", Find<GraphicsMenuManager>("Graphics").text[2].text);
     }
 
     [Fact]

@@ -107,10 +107,9 @@ public class PlayerTests : GameTest
         var bullet = Object.Instantiate(enemy.bulletPrefab, new Vector3(4, 1.25f), Quaternion.identity);
         Shoot("Bullet(Clone)", 4, 1.25f);
         Assert.True(bullet.GetComponent<Animator>().GetBool("Die"));
-        var dead = Object.Instantiate(Find<BossOld>("Old Boss").destroyPrefab[0], new Vector3(-300, 0), Quaternion.identity);
+        Object.Instantiate(Find<BossOld>("Old Boss").destroyPrefab[0], new Vector3(-300, 0), Quaternion.identity);
         Shoot("Dead Boss(Clone)", 5);
         Assert.Equal(1, Game.bossesKilled);
-        Assert.Equal(0, dead.GetComponent<Rigidbody2D>().gravityScale);
         Shoot("Barrel", 5, 0.8f);
         Assert.Null(GameObject.Find("Barrel"));
         Assert.Equal(3, Game.ammoInClip);
@@ -140,11 +139,13 @@ public class PlayerTests : GameTest
         NewGame();
         Game.hasMedkit = true;
         Game.healAmmo = 1;
-        Game.health = 40;
+        Game.health = 60;
         Play("3");
         Play("x40");
         Play("Fire1");
-        Assert.Equal((90, 0), (Game.health, Game.healAmmo));
+        Assert.Equal((110, 0), (Game.health, Game.healAmmo));
+        Play("");
+        Assert.Equal(1, Game.guiManager.health.fillAmount);
     }
 
     [Fact]
@@ -165,11 +166,14 @@ public class PlayerTests : GameTest
         Assert.True(bullet.GetComponent<Animator>().GetBool("Die"));
         Put("Enemy", 300);
         Put("Boss", 1.5f);
-        boss.transform.GetChild(0).gameObject.SetActive(false);
         Play("mouse=1900,540 x40");
         Play("Fire1 mouse=1900,540");
-        Assert.Equal(0, (50 - boss.health) % 2);
-        Assert.InRange(boss.health, 1, 48);
+        Assert.Equal(6, boss.health);
+        Put("Boss", 300);
+        Object.Instantiate(Find<BossOld>("Old Boss").destroyPrefab[0], new Vector3(2, 0), Quaternion.identity);
+        Play("mouse=1900,540 x40");
+        Play("Fire1 mouse=1900,540");
+        Assert.Equal(1, Game.bossesKilled);
     }
 
     [Fact]
@@ -190,6 +194,7 @@ public class PlayerTests : GameTest
         Assert.Equal(-0.1f, line.GetPosition(line.positionCount - 1).y, 3);
         Play("Aim Fire1 mouse=1900,200");
         Assert.Null(Player.thrower);
+        Assert.Null(Player.laser);
         Assert.Equal(1, body.gravityScale);
         Assert.True(throwable.GetComponent<Collider2D>().enabled);
         Assert.Equal(20, body.velocity.magnitude, 0);

@@ -14,7 +14,7 @@ public class WorldTests : GameTest
         Play("x2");
         Play("Use");
         Assert.Same(lever.sprites[2], lever.GetComponent<SpriteRenderer>().sprite);
-        Assert.True(Find<BlastDoor>("Blast Door").open);
+        Assert.False(Find<BlastDoor>("Blast Door").open);
         Assert.Same(Player.itemSounds[0], Player.audioSources[2].clip);
         Assert.Equal(4, JsonUtility.FromJson<ObjectList>(SaveText).player.keys);
     }
@@ -26,10 +26,10 @@ public class WorldTests : GameTest
         var door = Find<BlastDoor>("Blast Door");
         var sprite = door.GetComponent<SpriteRenderer>();
         door.Interact();
-        Assert.Equal(1, sprite.size.y);
-        door.Interact();
         Assert.Equal(6.1f, sprite.size.y, 4);
         Assert.False(door.open);
+        door.Interact();
+        Assert.Equal(1, sprite.size.y);
         Assert.True(door.GetComponent<AudioSource>().isPlaying);
     }
 
@@ -53,6 +53,7 @@ public class WorldTests : GameTest
         Assert.True(GameObject.Find("Crate").GetComponent<Rigidbody2D>().velocity.x > 0);
         Play("");
         Assert.NotNull(GameObject.Find("Explosion(Clone)"));
+        Assert.Null(GameObject.Find("Box"));
         Assert.Null(GameObject.Find("Barrel"));
     }
 
@@ -95,12 +96,9 @@ public class WorldTests : GameTest
     [Fact]
     public void TheWheelSpinsWithTheArrowsAndFeedsItsClampedSpin()
     {
-        var go = new GameObject("Wheel");
-        var body = go.AddComponent<Rigidbody>();
-        var wheel = go.AddComponent<ExampleWheelController>();
-        wheel.acceleration = 2000;
-        wheel.motionVectorRenderer = go.AddComponent<MeshRenderer>();
-        wheel.motionVectorRenderer.material = new Material(Host.Asset<Shader>("Wheel"));
+        NewGame();
+        var wheel = Find<ExampleWheelController>("Wheel");
+        var body = wheel.GetComponent<Rigidbody>();
         Play("up x2");
         Assert.Equal(-80, body.angularVelocity.x, 3);
         Assert.Equal(0.25f, wheel.motionVectorRenderer.material.GetFloat(Shader.PropertyToID("_MotionAmount")), 4);
