@@ -112,7 +112,7 @@ public class Boss : MonoBehaviour
                 // matches.
                 if (Vector2.Distance(transform.position, GameManager.control.player.transform.position) > 3)
                 {
-                    if (attackDelay < Time.time)
+                    if (attackDelay < Time.time && attacks.Exists(a => a.type != AttackType.Melee))
                     {
                         Attack attack = attacks[Random.Range(0, attacks.Count)];
                         while (attack.type == AttackType.Melee)
@@ -129,7 +129,7 @@ public class Boss : MonoBehaviour
                     // current vertical velocity.
                     vel.x = transform.localScale.x * -speed;
                 }
-                else if(attackDelay < Time.time)
+                else if(attackDelay < Time.time && attacks.Exists(a => a.type == AttackType.Melee))
                 {
                     Attack attack = attacks[Random.Range(0, attacks.Count)];
                     while (attack.type != AttackType.Melee)

@@ -161,8 +161,7 @@ public class BossOld : MonoBehaviour
                     {
                         GameObject laserObj = Instantiate(laserBeamPrefab, laser.transform.position, laser.transform.rotation);
                         laserObj.GetComponent<LineRenderer>().SetPosition(0, laser.transform.position);
-                        // The miss endpoint is measured from the boss's position, not the laser's.
-                        laserObj.GetComponent<LineRenderer>().SetPosition(1, transform.position + targetRot * Vector2.right * 10);
+                        laserObj.GetComponent<LineRenderer>().SetPosition(1, laser.transform.position + targetRot * Vector2.right * 10);
                     }
                     // Each step sets the laser to i degrees plus the previous rotation's raw z
                     // component.
@@ -201,7 +200,7 @@ public class BossOld : MonoBehaviour
                         {
                             GameObject laserObj = Instantiate(laserBeamPrefab, laser.transform.position, laser.transform.rotation);
                             laserObj.GetComponent<LineRenderer>().SetPosition(0, laser.transform.position);
-                            laserObj.GetComponent<LineRenderer>().SetPosition(1, transform.position + targetRot * Vector2.right * 10);
+                            laserObj.GetComponent<LineRenderer>().SetPosition(1, laser.transform.position + targetRot * Vector2.right * 10);
                         }
                         // Each beam in the fan turns the laser before the next one is cast.
                         laser.transform.rotation = Quaternion.Euler(0, 0, j + i + targetRot.z);
@@ -285,7 +284,7 @@ public class AttackOld
     public int type;
     public int id;
     public int damage;
-    public float spread;
+    public float spread = 1;
     public float delay;
     public int amount = 1;
 }

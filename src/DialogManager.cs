@@ -71,7 +71,7 @@ public class DialogGenerator : MonoBehaviour
                     currentDialog = currentDialog.branches[1];
                     pressed = true;
                 }
-                if (Input.GetKeyDown("3") && currentDialog.branches.Count >= 3)
+                else if (Input.GetKeyDown("3") && currentDialog.branches.Count >= 3)
                 {
                     currentDialog = currentDialog.branches[2];
                     pressed = true;

@@ -108,7 +108,7 @@ public class Enemy : MonoBehaviour
                     v.x = transform.localScale.x * -(speed.x + Vector2.Distance(transform.position, GameManager.control.player.transform.position));
                     v.y = transform.localScale.y * -speed.y + Vector2.Distance(transform.position, GameManager.control.player.transform.position);
                 }
-                else if(attackDelay < Time.time)
+                else if(attackDelay < Time.time && attacks.Exists(a => a.type == AttackType.Melee))
                 {
                     EnemyAttack attack = attacks[UnityEngine.Random.Range(0, attacks.Count)];
                     while(attack.type != AttackType.Melee)

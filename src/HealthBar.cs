@@ -12,7 +12,7 @@ public class HealthBar : MonoBehaviour
     private void Awake()
     {
         //SETS UP HEALTH
-        health = Instantiate(healthPrefab, transform.position + offset, new Quaternion(0, 0, 0, 0));
+        health = Instantiate(healthPrefab, transform.position + offset, Quaternion.identity);
         sprite = health.GetComponent<SpriteRenderer>();
         health.transform.SetParent(transform);
     }

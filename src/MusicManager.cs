@@ -48,7 +48,7 @@ public class MusicManager : MonoBehaviour
     private IEnumerator Song()
     {
         //SONG IS OVER, SO CHOOSE A NEW ONE
-        yield return new WaitForSeconds(audioSource.clip.length);
+        yield return new WaitForSecondsRealtime(audioSource.clip.length);
         ChooseSong();
     }
 

@@ -66,7 +66,7 @@ public class Player2D : MonoBehaviour
         }
         if (pickups.Count > 0 && Input.GetButtonDown("Use") && delay < Time.time)
         {
-            for (int i = 0; i < pickups.Count; i++)
+            for (int i = pickups.Count - 1; i >= 0; i--)
             {
                 Use(pickups[i]);
             }
@@ -84,7 +84,7 @@ public class Player2D : MonoBehaviour
         }
         else if (interactions.Count > 0 && Input.GetButtonDown("Use") && delay < Time.time)
         {
-            for (int i = 0; i < interactions.Count; i++)
+            for (int i = interactions.Count - 1; i >= 0; i--)
             {
                 Interact(interactions[i]);
             }
@@ -92,7 +92,7 @@ public class Player2D : MonoBehaviour
         }
         else if (notes.Count > 0 && Input.GetButtonDown("Use") && delay < Time.time)
         {
-            for (int i = 0; i < notes.Count; i++)
+            for (int i = notes.Count - 1; i >= 0; i--)
             {
                 Read(notes[i]);
             }
@@ -474,8 +474,9 @@ public class Player2D : MonoBehaviour
         Debug.Log("Reloading");
         PlaySound(reloadSound);
         yield return new WaitForSeconds(1);
-        GameManager.control.ammoInClip = GameManager.control.ammo >= 16 ? 16 : GameManager.control.ammo;
-        GameManager.control.ammo -= GameManager.control.ammoInClip;
+        int rounds = GameManager.control.ammo >= 16 - GameManager.control.ammoInClip ? 16 - GameManager.control.ammoInClip : GameManager.control.ammo;
+        GameManager.control.ammoInClip += rounds;
+        GameManager.control.ammo -= rounds;
     }
     private void Equip(int id)
     {

@@ -183,6 +183,7 @@ namespace UnityEngine
         internal IEnumerator routine;
         internal int frame;
         internal double time;
+        internal double realtime;
     }
 
     public sealed class WaitForSeconds
@@ -190,6 +191,16 @@ namespace UnityEngine
         internal float seconds;
 
         public WaitForSeconds(float seconds)
+        {
+            this.seconds = seconds;
+        }
+    }
+
+    public sealed class WaitForSecondsRealtime
+    {
+        internal float seconds;
+
+        public WaitForSecondsRealtime(float seconds)
         {
             this.seconds = seconds;
         }

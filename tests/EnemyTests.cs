@@ -23,6 +23,8 @@ public class EnemyTests : GameTest
         Put("Enemy", 48.5f);
         Play("x120");
         Assert.True(Game.health < health);
+        enemy.attacks.RemoveAt(1);
+        PlayInTime("x10");
         Game.health = 1000;
         enemy.Damage(10);
         Assert.Same(enemy.hurtSound, enemy.GetComponent<AudioSource>().clip);
@@ -59,10 +61,10 @@ public class EnemyTests : GameTest
         var attacks = boss.attacks;
         Put("Player", 50);
         Put("Boss", 58);
-        foreach (string name in new[] { "Laser", "Summon", "Projectile" })
+        foreach (string name in new[] { "Melee", "Laser", "Summon", "Projectile" })
         {
             boss.attacks = new List<Attack> { attacks.Find(a => a.name == name) };
-            Play("x130");
+            PlayInTime("x130");
         }
         Assert.Equal(1, boss.cooldown / 400);
         Assert.NotNull(GameObject.Find("Boss Laser(Clone)"));
@@ -71,6 +73,7 @@ public class EnemyTests : GameTest
         Assert.True(boss.GetComponent<Animator>().GetBool("Launch"));
         Assert.True(Game.health < 1000);
         Put("Boss", 52);
+        PlayInTime("x70");
         boss.attacks = attacks;
         Play("x70");
         Assert.True(boss.GetComponent<Animator>().GetBool("Hit"));
@@ -95,6 +98,8 @@ public class EnemyTests : GameTest
         Play("x600");
         Assert.True(GameObject.Find("Laser Beam(Clone)") != null);
         Assert.True(Game.health < 100000);
+        old.attacks = new List<AttackOld> { new AttackOld { id = 2, damage = 1, delay = 1 } };
+        PlayInTime("x300");
         old.Damage(1000);
         Play("");
         Assert.True(old == null);

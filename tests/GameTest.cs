@@ -1,4 +1,5 @@
 using System.IO;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,8 @@ public abstract class GameTest
     protected string SaveText => File.ReadAllText(dir + "/Save.ken");
 
     protected static void Play(string line) => Program.Play(line);
+    // Fails, rather than hangs, when a frame never ends.
+    protected static void PlayInTime(string line) => Assert.True(Task.Run(() => Play(line)).Wait(10000));
     protected static T Find<T>(string name) => GameObject.Find(name).GetComponent<T>();
 
     protected static void NewGame()

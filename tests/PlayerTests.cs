@@ -53,6 +53,11 @@ public class PlayerTests : GameTest
         Assert.Equal(3, Player.equipped);
         Assert.Equal("Key", GameObject.Find("Text(Clone)").transform.GetChild(0).GetComponent<TMPro.TextMeshProUGUI>().text);
         Assert.Empty(JsonUtility.FromJson<ObjectList>(SaveText).items);
+        Object.Instantiate(Game.itemPrefabs[0], Player.transform.position, Quaternion.identity);
+        Object.Instantiate(Game.itemPrefabs[0], Player.transform.position, Quaternion.identity);
+        Play("x31");
+        Play("Use");
+        Assert.Equal(3, Game.keys);
     }
 
     [Fact]
@@ -131,6 +136,11 @@ public class PlayerTests : GameTest
         Assert.Equal(0, Game.ammoInClip);
         Play("x15");
         Assert.Equal((16, 4), (Game.ammoInClip, Game.ammo));
+        Game.ammoInClip = 10;
+        Play("x60");
+        Play("Reload");
+        Play("x65");
+        Assert.Equal((14, 0), (Game.ammoInClip, Game.ammo));
     }
 
     [Fact]
@@ -213,9 +223,11 @@ public class PlayerTests : GameTest
     {
         NewGame();
         Game.keys = 6;
+        Object.Instantiate(GameObject.Find("Note"));
         Put("Player", -20);
         Play("x2");
         Play("Use");
+        Assert.Empty(Player.notes);
         var gui = Game.guiManager;
         Assert.True(gui.note.activeSelf);
         Assert.Equal(("Diary", "The key is by the door."), (gui.noteTitleText.text, gui.noteBodyText.text));

@@ -10,9 +10,11 @@ public class WorldTests : GameTest
         NewGame();
         Game.keys = 4;
         var lever = Find<Interactable>("Lever");
+        Object.Instantiate(lever.gameObject).GetComponent<Interactable>().onInteract = new UnityEngine.Events.UnityEvent();
         Put("Player", -24);
         Play("x2");
         Play("Use");
+        Assert.Empty(Player.interactions);
         Assert.Same(lever.sprites[2], lever.GetComponent<SpriteRenderer>().sprite);
         Assert.False(Find<BlastDoor>("Blast Door").open);
         Assert.Same(Player.itemSounds[0], Player.audioSources[2].clip);
