@@ -66,8 +66,8 @@ public class BossOld : MonoBehaviour
         if(look)
         {
             //Look at player
-            float AngleRad = Mathf.Atan2(player.transform.position.y - laser.transform.position.y,
-                player.transform.position.x - laser.transform.position.x);
+            float AngleRad = Mathf.Atan2(player.position.y - laser.transform.position.y,
+                player.position.x - laser.transform.position.x);
             // Radians to degrees; a player straight to the left gives 180.
             float AngleDeg = (180 / Mathf.PI) * AngleRad;
             laser.transform.rotation = Quaternion.Euler(0, 0, AngleDeg);
@@ -137,7 +137,7 @@ public class BossOld : MonoBehaviour
                 // Pattern 1 sweeps: i grows by 12 × spread degrees per step until 360 × amount, so
                 // spread 1 and amount 1 fire 30 beams, waiting 0.05 × delay seconds between them.
                 float i = 0;
-                while (i < (360) * attack.amount)
+                while (i < 360 * attack.amount)
                 {
                     Quaternion targetRot = laser.transform.rotation;
                     RaycastHit2D hit = Physics2D.Raycast(laser.transform.position, targetRot * Vector2.right, Mathf.Infinity, layerMask);
@@ -167,7 +167,7 @@ public class BossOld : MonoBehaviour
                     // component.
                     laser.transform.rotation = Quaternion.Euler(0, 0, i + targetRot.z);
                     yield return new WaitForSeconds(0.05f*attack.delay);
-                    i += (12) * attack.spread;
+                    i += 12 * attack.spread;
                 }
             }
             else if (attack.id == 2)
@@ -176,7 +176,7 @@ public class BossOld : MonoBehaviour
                 // spread, so spread 1 gives four beams at 0, 90, 180 and 270 degrees past i, all
                 // in one frame.
                 float i = 0;
-                while (i < (360) * attack.amount)
+                while (i < 360 * attack.amount)
                 {
                     for (float j = 0; j < 360; j += 90 * attack.spread)
                     {
@@ -206,7 +206,7 @@ public class BossOld : MonoBehaviour
                         laser.transform.rotation = Quaternion.Euler(0, 0, j + i + targetRot.z);
                     }
                     yield return new WaitForSeconds(0.05f*attack.delay);
-                    i += (12) * attack.spread;
+                    i += 12 * attack.spread;
                 }
             }
         }

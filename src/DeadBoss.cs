@@ -36,13 +36,10 @@ public class DeadBoss : MonoBehaviour
         // Resetting dialogNum makes the dialog start from its first entry.
         dialog.dialogNum = 0;
         dialog.StartDialog();
-        Color spriteColor = new Color(1, 1, 1, 1);
-        // Alpha starts at 0.5 and drops by 0.025 every 0.1 seconds, about 20 steps or 2 seconds;
-        // the opaque colour above is never shown.
+        // Alpha starts at 0.5 and drops by 0.025 every 0.1 seconds, about 20 steps or 2 seconds.
         for (float i = 0.5f; i >= 0; i -= 0.025f)
         {
-            spriteColor = new Color(1, 1, 1, i);
-            sprite.color = spriteColor;
+            sprite.color = new Color(1, 1, 1, i);
             yield return new WaitForSeconds(0.1f);
         }
         Debug.Log("Started save from dying boss");

@@ -137,7 +137,7 @@ public class Enemy : MonoBehaviour
         if(attack.type == AttackType.Melee)
         {
             anim.SetTrigger("Attack");
-            RaycastHit2D ray =  Physics2D.Raycast(this.transform.position + raycastOffset, direction, 2.5f, layerMask);
+            RaycastHit2D ray =  Physics2D.Raycast(transform.position + raycastOffset, direction, 2.5f, layerMask);
             if(ray.collider != null)
             {
                 Debug.DrawLine(transform.position + raycastOffset, ray.point, Color.green, attack.delayAmount);

@@ -185,9 +185,7 @@ public class GameManager : MonoBehaviour
         lists.player.specialKeys = specialKeys;
         Debug.Log("Saved Player Data");
 
-        ObjectList save = new ObjectList();
-        save = lists;
-        File.WriteAllText(Application.persistentDataPath + "/Save.ken", JsonUtility.ToJson(save));
+        File.WriteAllText(Application.persistentDataPath + "/Save.ken", JsonUtility.ToJson(lists));
         Debug.Log("Finished Saving Data");
     }
     public void Load()

@@ -135,8 +135,8 @@ public class Player2D : MonoBehaviour
             thrower.transform.position = thrower.heavy ? arms.transform.position + new Vector3(0, 1) : arms.transform.position;
             if (Input.GetButton("Aim"))
             {
-                var angle = Mathf.Atan2(Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).y - transform.transform.position.y - aimOffsetY, Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).x - transform.position.x);
-                var degrees = 57.29578f * angle;
+                var angle = Mathf.Atan2(Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).y - transform.position.y - aimOffsetY, Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).x - transform.position.x);
+                var degrees = Mathf.Rad2Deg * angle;
 
                 if (!thrower.heavy)
                 {
@@ -202,7 +202,7 @@ public class Player2D : MonoBehaviour
             anim.SetBool("Aiming", true);
             Debug.DrawLine(arms.transform.position, Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)));
             var angle = Mathf.Atan2(Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).y - arms.transform.position.y - aimOffsetY, Camera.main.transform.GetChild(0).GetComponent<Camera>().ScreenToWorldPoint(new Vector3(Input.mousePosition.x * mouseMultiplier, Input.mousePosition.y * mouseMultiplier, 1)).x - transform.position.x);
-            var degrees = 57.29578f * angle;
+            var degrees = Mathf.Rad2Deg * angle;
 
             arms.transform.rotation = Quaternion.Lerp(lastRot, Quaternion.Euler(0, 0, degrees), 0.2f);
             lastRot = arms.transform.rotation;
@@ -323,7 +323,7 @@ public class Player2D : MonoBehaviour
     {
         audioSources[1].pitch = Random.Range(0.85f, 1.15f);
         audioSources[1].clip = footstepSounds[SoundManager.sound.soundIndex];
-        RaycastHit2D hit2D = Physics2D.Raycast(transform.position, Vector2.down, 0.5f, (int)layerMask);
+        RaycastHit2D hit2D = Physics2D.Raycast(transform.position, Vector2.down, 0.5f, layerMask);
         if (hit2D.collider != null && hit2D.collider.GetComponent<FootstepSoundOverride>() != null)
         {
             audioSources[1].clip = footstepSounds[hit2D.collider.GetComponent<FootstepSoundOverride>().id];
@@ -417,12 +417,12 @@ public class Player2D : MonoBehaviour
         audioSources[0].Play();
         var rotation = arms.transform.rotation;
         rotation.z = arms.transform.rotation.z + Random.Range(-0.02f, 0.02f);
-        RaycastHit2D hit = Physics2D.Raycast(shot.transform.position, rotation * Vector2.right, 50, (int)layerMask);
+        RaycastHit2D hit = Physics2D.Raycast(shot.transform.position, rotation * Vector2.right, 50, layerMask);
         if (hit.collider != null)
         {
             Instantiate(hitPrefab, hit.point, Quaternion.LookRotation(transform.TransformDirection(Vector3.forward), hit.normal));
             Debug.DrawLine(shot.transform.position, hit.point, Color.green, 2.0f);
-            GameObject line = Instantiate(shotLaserPrefab, shot.transform.position, rotation) as GameObject;
+            GameObject line = Instantiate(shotLaserPrefab, shot.transform.position, rotation);
             line.GetComponent<LineRenderer>().SetPosition(0, shot.transform.position);
             line.GetComponent<LineRenderer>().SetPosition(1, hit.point);
             if (hit.collider.tag == "Enemy")
@@ -451,12 +451,12 @@ public class Player2D : MonoBehaviour
                 if (hit.collider.transform.parent.GetComponent<Enemy>() != null)
                 {
                     Debug.Log("Headshot Enemy");
-                    hit.collider.gameObject.transform.parent.GetComponent<Enemy>().Damage(200);
+                    hit.collider.transform.parent.GetComponent<Enemy>().Damage(200);
                 }
                 else
                 {
                     Debug.Log("Headshot Boss");
-                    hit.collider.gameObject.transform.parent.GetComponent<Boss>().Damage(50);
+                    hit.collider.transform.parent.GetComponent<Boss>().Damage(50);
                 }
             }
         }
@@ -464,7 +464,7 @@ public class Player2D : MonoBehaviour
         {
             Debug.DrawRay(shot.transform.position, rotation * Vector2.right * 50, Color.red, 2.0f);
 
-            GameObject line = Instantiate(shotLaserPrefab, shot.transform.position, shot.transform.rotation) as GameObject;
+            GameObject line = Instantiate(shotLaserPrefab, shot.transform.position, shot.transform.rotation);
             line.GetComponent<LineRenderer>().SetPosition(0, shot.transform.position);
             line.GetComponent<LineRenderer>().SetPosition(1, shot.transform.position + rotation * Vector2.right * 50);
         }
@@ -495,7 +495,7 @@ public class Player2D : MonoBehaviour
         var rotation2 = Quaternion.Euler(0, 0, 90);
         for (float i = 0; i > -135; i -= 5)
         {
-            RaycastHit2D hit = Physics2D.Raycast(items[3].transform.position, rotation2 * Vector2.right, 2, (int)layerMask);
+            RaycastHit2D hit = Physics2D.Raycast(items[3].transform.position, rotation2 * Vector2.right, 2, layerMask);
             if (hit.collider != null)
             {
                 Debug.DrawLine(items[3].transform.position, hit.point, Color.green, 1);
@@ -515,7 +515,6 @@ public class Player2D : MonoBehaviour
                 }
                 else if (hit.collider.GetComponent<EnemyBullet>())
                 {
-                    var inverse = Quaternion.Inverse(hit.collider.transform.rotation);
                     hit.collider.GetComponent<EnemyBullet>().rb.velocity = transform.rotation * Vector3.up * hit.collider.GetComponent<EnemyBullet>().speed;
                     hit.collider.GetComponent<EnemyBullet>().Die();
                 }
