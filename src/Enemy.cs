@@ -137,14 +137,14 @@ public class Enemy : MonoBehaviour
         if(attack.type == AttackType.Melee)
         {
             anim.SetTrigger("Attack");
-            RaycastHit2D ray =  Physics2D.Raycast(transform.position + raycastOffset, direction, 2.5f, layerMask);
-            if(ray.collider != null)
+            RaycastHit2D hit =  Physics2D.Raycast(transform.position + raycastOffset, direction, 2.5f, layerMask);
+            if(hit.collider != null)
             {
-                Debug.DrawLine(transform.position + raycastOffset, ray.point, Color.green, attack.delayAmount);
-                if(ray.collider.tag == "Player" && attackDelay < Time.time)
+                Debug.DrawLine(transform.position + raycastOffset, hit.point, Color.green, attack.delayAmount);
+                if(hit.collider.tag == "Player" && attackDelay < Time.time)
                 {
                     Debug.Log("Somthing has hit the player!");
-                    ray.collider.GetComponent<Player2D>().Damage(damage);
+                    hit.collider.GetComponent<Player2D>().Damage(damage);
                 }
             }
             else
@@ -205,12 +205,12 @@ public class Enemy : MonoBehaviour
 
     bool CanSeePlayer()
     {
-        Vector3 playerPosition = GameManager.control.player.transform.position + new Vector3(0, 2f) - (transform.position + raycastOffset);
+        Vector3 playerDirection = GameManager.control.player.transform.position + new Vector3(0, 2f) - (transform.position + raycastOffset);
         RaycastHit2D rayCastHit2d;
 
-        if(Vector3.Angle(playerPosition, direction) <= FOV * .5f)
+        if(Vector3.Angle(playerDirection, direction) <= FOV * .5f)
         {
-            rayCastHit2d = Physics2D.Raycast(transform.position + raycastOffset, playerPosition, detectionRange, coverMask);
+            rayCastHit2d = Physics2D.Raycast(transform.position + raycastOffset, playerDirection, detectionRange, coverMask);
             if(rayCastHit2d.collider != null)
             {
                 Debug.DrawLine(transform.position + raycastOffset, rayCastHit2d.point, Color.green);
@@ -222,7 +222,7 @@ public class Enemy : MonoBehaviour
             }
             else
             {
-                Debug.DrawRay(transform.position + raycastOffset, playerPosition, Color.red);
+                Debug.DrawRay(transform.position + raycastOffset, playerDirection, Color.red);
             }
         }
         return false;

@@ -68,10 +68,10 @@ public class EnvironmentLoader : MonoBehaviour
         {
             if(check == false) Debug.LogError("ERROR WHEN LOADING THROWABLE DATA");
             check = false;
-            GameObject boss = Instantiate(GameManager.control.throwablePrefabs[data.id]);
-            boss.transform.position = new Vector3(data.posX, data.posY, data.posZ);
-            boss.transform.rotation = new Quaternion(data.rotX, data.rotY, data.rotZ, data.rotW);
-            boss.transform.SetParent(transform);
+            GameObject throwable = Instantiate(GameManager.control.throwablePrefabs[data.id]);
+            throwable.transform.position = new Vector3(data.posX, data.posY, data.posZ);
+            throwable.transform.rotation = new Quaternion(data.rotX, data.rotY, data.rotZ, data.rotW);
+            throwable.transform.SetParent(transform);
             check = true;
         }
         Debug.Log("Loaded Throwables");

@@ -21,8 +21,8 @@ public class HealthBar : MonoBehaviour
     void Update()
     {
         //SHOWS HEALTH SIZE
-        Vector3 temp = sprite.size;
-        temp.x = healthDisplay * sizeMultiplier;
-        sprite.size = temp;
+        Vector3 size = sprite.size;
+        size.x = healthDisplay * sizeMultiplier;
+        sprite.size = size;
     }
 }

@@ -24,25 +24,25 @@ public class ObjectLoader : MonoBehaviour
             }
             check = false;
 
-            GameObject temp = transform.GetChild(data.index).gameObject;
+            GameObject door = transform.GetChild(data.index).gameObject;
             //load doors
-            temp.GetComponent<Door>().open = data.open;
+            door.GetComponent<Door>().open = data.open;
 
             //if door is open, make it look like an open door
-            if (temp.GetComponent<Door>().open)
+            if (door.GetComponent<Door>().open)
             {
-                temp.GetComponent<Door>().dark.SetActive(false);
-                foreach (Collider2D c in temp.GetComponents<Collider2D>())
+                door.GetComponent<Door>().dark.SetActive(false);
+                foreach (Collider2D c in door.GetComponents<Collider2D>())
                 {
                     c.enabled = false;
                 }
-                temp.GetComponent<SpriteRenderer>().sortingLayerName = "Background";
-                temp.GetComponent<SpriteRenderer>().sprite = temp.GetComponent<Door>().sprites[2];
+                door.GetComponent<SpriteRenderer>().sortingLayerName = "Background";
+                door.GetComponent<SpriteRenderer>().sprite = door.GetComponent<Door>().sprites[2];
             }
 
-            temp.GetComponent<Door>().locked = data.locked;
-            temp.GetComponent<Door>().disabled = data.disabled;
-            temp.GetComponent<Door>().special = data.special;
+            door.GetComponent<Door>().locked = data.locked;
+            door.GetComponent<Door>().disabled = data.disabled;
+            door.GetComponent<Door>().special = data.special;
             check = true;
         }
         Debug.Log("Loaded Doors");
@@ -58,10 +58,10 @@ public class ObjectLoader : MonoBehaviour
             }
             check = false;
 
-            GameObject temp = transform.GetChild(data.index).gameObject;
+            GameObject child = transform.GetChild(data.index).gameObject;
             //load objects
-            temp.transform.position = new Vector3(data.posX, data.posY, data.posZ);
-            temp.transform.rotation = new Quaternion(data.rotX, data.rotY, data.rotZ, data.rotW);
+            child.transform.position = new Vector3(data.posX, data.posY, data.posZ);
+            child.transform.rotation = new Quaternion(data.rotX, data.rotY, data.rotZ, data.rotW);
             check = true;
         }
         Debug.Log("Loaded Other Objects");

@@ -492,10 +492,10 @@ public class Player2D : MonoBehaviour
     private void Hit()
     {
         anim.SetTrigger("Use");
-        var rotation2 = Quaternion.Euler(0, 0, 90);
+        var rotation = Quaternion.Euler(0, 0, 90);
         for (float i = 0; i > -135; i -= 5)
         {
-            RaycastHit2D hit = Physics2D.Raycast(items[3].transform.position, rotation2 * Vector2.right, 2, layerMask);
+            RaycastHit2D hit = Physics2D.Raycast(items[3].transform.position, rotation * Vector2.right, 2, layerMask);
             if (hit.collider != null)
             {
                 Debug.DrawLine(items[3].transform.position, hit.point, Color.green, 1);
@@ -536,9 +536,9 @@ public class Player2D : MonoBehaviour
             }
             else
             {
-                Debug.DrawRay(items[3].transform.position, rotation2 * Vector2.right * 2, Color.red, 1);
+                Debug.DrawRay(items[3].transform.position, rotation * Vector2.right * 2, Color.red, 1);
             }
-            rotation2 = Quaternion.Euler(0, 0, 90 + (i * (int)transform.localScale.x));
+            rotation = Quaternion.Euler(0, 0, 90 + (i * (int)transform.localScale.x));
         }
     }
     private void OnTriggerEnter2D(Collider2D collision)
@@ -551,9 +551,9 @@ public class Player2D : MonoBehaviour
         }
         else if (collision.GetComponent<SoundArea>() != null)
         {
-            SoundArea collider = collision.GetComponent<SoundArea>();
-            StartCoroutine(SoundManager.sound.UpdateSound(collider.clipIndex));
-            collider.snapshot.TransitionTo(0.1f);
+            SoundArea area = collision.GetComponent<SoundArea>();
+            StartCoroutine(SoundManager.sound.UpdateSound(area.clipIndex));
+            area.snapshot.TransitionTo(0.1f);
         }
         else if (collision.GetComponent<Door>() != null)
         {
@@ -563,9 +563,9 @@ public class Player2D : MonoBehaviour
         }
         else if (collision.GetComponent<Interactable>())
         {
-            Interactable _interaction = collision.GetComponent<Interactable>();
-            interactions.Add(_interaction);
-            _interaction.GetComponent<SpriteRenderer>().sprite = _interaction.sprites[1];
+            Interactable interaction = collision.GetComponent<Interactable>();
+            interactions.Add(interaction);
+            interaction.GetComponent<SpriteRenderer>().sprite = interaction.sprites[1];
         }
         else if (collision.GetComponent<Throwable>())
         {
@@ -595,9 +595,9 @@ public class Player2D : MonoBehaviour
         }
         else if (collision.GetComponent<Interactable>())
         {
-            Interactable _interaction = collision.GetComponent<Interactable>();
-            interactions.Remove(_interaction);
-            _interaction.GetComponent<SpriteRenderer>().sprite = _interaction.sprites[0];
+            Interactable interaction = collision.GetComponent<Interactable>();
+            interactions.Remove(interaction);
+            interaction.GetComponent<SpriteRenderer>().sprite = interaction.sprites[0];
         }
         else if (collision.GetComponent<Throwable>())
         {
